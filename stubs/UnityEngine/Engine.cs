@@ -99,7 +99,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Live()
         {
-            return behaviours.ToArray().Where(b => b.enabled && b.gameObject.active && objects.Contains(b.gameObject));
+            return behaviours.ToArray().Where(b => b.enabled && b.gameObject.active);
         }
 
         internal static void Send(GameObject gameObject, string message, params object[] args)
@@ -113,7 +113,7 @@ namespace UnityEngine
         static void Send(MonoBehaviour behaviour, string message, params object[] args)
         {
             MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method != null && objects.Contains(behaviour.gameObject))
+            if (method != null)
             {
                 method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
             }

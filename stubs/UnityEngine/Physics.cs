@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, size); } }
 
-        internal bool live { get { return enabled && gameObject.active && Engine.objects.Contains(gameObject); } }
+        internal bool live { get { return enabled && gameObject.active; } }
     }
 
     public class BoxCollider2D : Collider2D { }
