@@ -15,9 +15,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Scenes.Register();
-        Engine.Open(args.Length > 0 ? args[0] : "Intro");
-        Engine.EditFrame();
+        Open(args.Length > 0 ? args[0] : "Intro");
         Console.WriteLine(State());
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -26,12 +24,20 @@ public static class Program
         }
     }
 
+    public static void Open(string scene)
+    {
+        Scenes.Register();
+        Engine.Open(scene);
+        Engine.EditFrame();
+    }
+
     public static void Execute(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 2 && words[0] == "select" && GameObject.Find(words[1]))
+        GameObject selected = words.Length == 2 && words[0] == "select" ? GameObject.Find(words[1]) : null;
+        if (selected)
         {
-            Engine.DrawGizmos(GameObject.Find(words[1]));
+            Engine.DrawGizmos(selected);
             return;
         }
         int frames = 1;

@@ -22,9 +22,7 @@ public class JobTests
         Player.cameraStartPosition = Vector3.zero;
         Wisp.startPosition = Vector3.zero;
         Enemy.startPosition = Vector3.zero;
-        Scenes.Register();
-        Engine.Open(scene);
-        Engine.EditFrame();
+        Program.Open(scene);
         Play(lines);
     }
 
