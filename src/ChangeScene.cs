@@ -34,6 +34,7 @@ public class ChangeScene : MonoBehaviour
         // take their placed positions.
         player.ChangeStartPosition(Vector3.zero);
         wisp.ChangeStartPosition(Vector3.zero);
+        Enemy.startPosition = Vector3.zero;
         player.ChangeCameraStartPosition(Vector3.zero);
         SceneManager.LoadScene(scene);
     }

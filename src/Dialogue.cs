@@ -110,9 +110,8 @@ public class Dialogue : MonoBehaviour
                     {
                         i++;
                         dialogueBoxAnimator.SetBool("On", false);
-                        // float.Parse uses the current culture, so "1.5" may not parse where the
-                        // decimal separator is a comma.
-                        yield return new WaitForSeconds(float.Parse(seconds));
+                        // The invariant culture reads "1.5" the same on every device.
+                        yield return new WaitForSeconds(float.Parse(seconds, System.Globalization.CultureInfo.InvariantCulture));
                         secondsEnd = true;
                     }
                 }

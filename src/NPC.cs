@@ -27,9 +27,9 @@ public class NPC : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // The dialogue runs once per NPC; end is set only after it finishes, so re-entering
-        // mid-dialogue starts it again.
-        if (collision.tag != null && collision.tag == "Player" && !end)
+        // The dialogue runs once per NPC; end is set after it finishes, and re-entering while a
+        // dialogue runs starts none.
+        if (collision.tag != null && collision.tag == "Player" && !end && !dialogueSystem.inDialogue)
         {
             StartCoroutine(Talk());
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -297,11 +298,14 @@ public class JobTests
         Assert.Equal(Vector3.zero, Player.startPosition);
         Assert.Equal(Vector3.zero, Player.cameraStartPosition);
         Assert.Equal(Vector3.zero, Wisp.startPosition);
+        Assert.Equal(Vector3.zero, Enemy.startPosition);
     }
 
     [Fact]
     public void Intro_plays_its_dialogue_after_two_seconds_then_loads_Body()
     {
+        // The dialogue's pause reads the same where the decimal separator is a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Open("Intro", "95");
         Dialogue dialogue = Object.FindObjectOfType<Dialogue>();
         Assert.False(dialogue.inDialogue);
@@ -314,6 +318,7 @@ public class JobTests
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         Play("20");
         Assert.Equal("Body", SceneManager.GetActiveScene().name);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]
