@@ -290,7 +290,7 @@ public class Player : MonoBehaviour
             upperWallCheckPivot.y, 0), upperWallCheckSize, 0, whatIsWall);
 
         // A slide needs both wall probes, pushing into the wall, airborne and falling.
-        bool wallTouched = _footWalled && _handWalled && Input.GetAxisRaw("Horizontal") == _facingRotation && !_isGrounded && _rb.velocity.y < -0;
+        bool wallTouched = _footWalled && _handWalled && Input.GetAxisRaw("Horizontal") == _facingRotation && !_isGrounded && _rb.velocity.y < 0;
 
         wallParticle.enableEmission = wallTouched;
         _anim.SetBool("Sliding", wallTouched);
@@ -332,7 +332,7 @@ public class Player : MonoBehaviour
         _rb.velocity = new Vector2(jumpForce * 0.5f * _wallJumpDirection, jumpForce);
         _canWallJump = false;
         // Direction -1 gives |(-2)(-4)/8| = 1 (face left); +1 gives 0 (face right).
-        _isFacingLeft = Mathf.Abs(((_wallJumpDirection + -1) * (_wallJumpDirection * 4)) / 8);
+        _isFacingLeft = Mathf.Abs(((_wallJumpDirection - 1) * (_wallJumpDirection * 4)) / 8);
         _wallJumpStunCooldown = wallJumpStun;
         _anim.SetTrigger("Stretch");
     }
