@@ -387,8 +387,7 @@ public class Player : MonoBehaviour
         _anim.SetBool("inGround", _isGrounded);
         _anim.SetFloat("Y Force", _rb.velocity.y);
         // Divides by speed, so speed must not be zero.
-        float XForce = Mathf.Abs(Input.GetAxisRaw("Horizontal") * (_rb.velocity.x/speed));
-        _anim.SetFloat("X Force", XForce);
+        _anim.SetFloat("X Force", Mathf.Abs(Input.GetAxisRaw("Horizontal") * (_rb.velocity.x/speed)));
         _anim.SetFloat("Run Multiplier", Mathf.Abs(_rb.velocity.x/speed));
         _anim.SetBool("Pushing", (_isGrounded && _footWalled && Input.GetAxisRaw("Horizontal") != 0) ||
             (_isGrounded && _handWalled && Input.GetAxisRaw("Horizontal") != 0));
